@@ -1,6 +1,8 @@
 using System;
 using UnityEngine;
 
+namespace UTJ.UnityEditorUtils {
+
 /// <summary>
 /// ボタン.
 /// </summary>
@@ -22,4 +24,5 @@ public sealed class ButtonAttribute : PropertyAttribute {
 	public string Name { get; private set; }
 
 	public object[] Parameters { get; private set; }
+}
 }

@@ -542,14 +542,14 @@ public class PanelManager : Singleton<PanelManager>
                     case Define.Panel.Arrow:
                         // Gimmick values for each panel kind must be laid out as Up, Right, Down,
                         // Left in that order, so adding dir (0 to 3) selects the direction, e.g.
-                        // Arrow_Up + 2 gives the Down value.
-                        gmk = Define.Gimmick.Arrow_Up + dir;
+                        // ArrowUp + 2 gives the Down value.
+                        gmk = Define.Gimmick.ArrowUp + dir;
                         break;
                     case Define.Panel.Conveyor:
-                        gmk = Define.Gimmick.Conveyor_Up + dir;
+                        gmk = Define.Gimmick.ConveyorUp + dir;
                         break;
                     case Define.Panel.Ghost:
-                        gmk = Define.Gimmick.Ghost_Up + dir;
+                        gmk = Define.Gimmick.GhostUp + dir;
                         break;
                 }
 
@@ -816,7 +816,7 @@ public class PanelManager : Singleton<PanelManager>
     /// <param name="index">パネルインデックス(PanelData配列)</param>
     /// <param name="pos">座標</param>
     /// <param name="obj">ゲームオブジェクト</param>
-    public void PutObject(int index, Position pos, GameObject obj, System.Action cb)
+    public void PutObject(int index, Position pos, GameObject obj, System.Action cb = null)
     {
         Panel[index].num--;
         _PutList.Add(new PutData(index, pos, obj, cb));

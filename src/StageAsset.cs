@@ -53,7 +53,7 @@ public class StageAsset : ScriptableObject
 		public int Version = StageAsset.VERSION;
 		public bool IsBombCube;
 		/// <summary>
-		/// Indexed by PanelManager.PanelType; each num is the count of that panel type.
+		/// Indexed by Define.Panel; each num is the count of that panel type.
 		/// </summary>
 		public PanelData[] Panel;
 		/// <summary>

@@ -94,7 +94,7 @@ public class StageManager : Singleton< StageManager >
 				}
 			}
 			// スタンプか否か.
-			IsStamp = ( asset.Data.Panel[ (int)( PanelManager.PanelType.Stamp ) ].num > 0 );
+			IsStamp = ( asset.Data.Panel[ (int)( Define.Panel.Stamp ) ].num > 0 );
 			IsBombCube = asset.Data.IsBombCube;
 			Singleton< PanelManager >.Instance.Panel = (StageAsset.PanelData[]) asset.Data.Panel.Clone();
 		}
@@ -110,7 +110,7 @@ public class StageManager : Singleton< StageManager >
 				}
 			}
 			// スタンプか否か.
-			IsStamp = ( asset.Data.Panel[ (int)( PanelManager.PanelType.Stamp ) ].num > 0 );
+			IsStamp = ( asset.Data.Panel[ (int)( Define.Panel.Stamp ) ].num > 0 );
 			IsBombCube = asset.Data.IsBombCube;
 			Singleton< PanelManager >.Instance.Panel = (StageAsset.PanelData[]) asset.Data.Panel.Clone();
 		}
@@ -298,7 +298,7 @@ public class StageManager : Singleton< StageManager >
 					{
 						GameObject o2 = (GameObject) Instantiate( prTurnRight, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
-						Singleton< PanelManager >.Instance.PutObject( (int) PanelManager.PanelType.TurnRight, charaPos, o2 );
+						Singleton< PanelManager >.Instance.PutObject( (int) Define.Panel.TurnRight, charaPos, o2 );
 						ChangeFloorState( o, true );
 						break;
 					}
@@ -313,7 +313,7 @@ public class StageManager : Singleton< StageManager >
 						// Assumes the four directions follow each other in Up, Right, Down, Left
 						// order, so e.g. ArrowDown is 2 times 90 = 180 degrees.
 						o2.transform.GetChild(0).rotation = Quaternion.AngleAxis( ( (int) _Stage[ y, x ] - (int) Define.Gimmick.ArrowUp ) * 90.0f, Vector3.up );
-						Singleton< PanelManager >.Instance.PutObject( (int) PanelManager.PanelType.Turn, charaPos, o2 );
+						Singleton< PanelManager >.Instance.PutObject( (int) Define.Panel.Arrow, charaPos, o2 );
 						ChangeFloorState( o, true );
 						break;
 					}
@@ -375,7 +375,7 @@ public class StageManager : Singleton< StageManager >
 						GameObject o2 = (GameObject) Instantiate( prConveyor, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						o2.transform.GetChild(0).rotation = Quaternion.AngleAxis( ( (int) _Stage[ y, x ] - (int) Define.Gimmick.ConveyorUp ) * 90.0f, Vector3.up );
-						Singleton< PanelManager >.Instance.PutObject( (int) PanelManager.PanelType.Conveyor, charaPos, o2 );
+						Singleton< PanelManager >.Instance.PutObject( (int) Define.Panel.Conveyor, charaPos, o2 );
 						ChangeFloorState( o, true );
 						break;
 					}
@@ -384,7 +384,7 @@ public class StageManager : Singleton< StageManager >
 					{
 						GameObject o2 = (GameObject) Instantiate( prWarp, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
-						Singleton< PanelManager >.Instance.PutObject( (int) PanelManager.PanelType.Warp, charaPos, o2 );
+						Singleton< PanelManager >.Instance.PutObject( (int) Define.Panel.Warp, charaPos, o2 );
 						ChangeFloorState( o, true );
 						break;
 					}
@@ -397,7 +397,7 @@ public class StageManager : Singleton< StageManager >
 						GameObject o2 = (GameObject) Instantiate( prGhost, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						o2.transform.GetChild(0).rotation = Quaternion.AngleAxis( ( (int) _Stage[ y, x ] - (int) Define.Gimmick.GhostUp ) * 90.0f, Vector3.up );
-						Singleton< PanelManager >.Instance.PutObject( (int) PanelManager.PanelType.Ghost, charaPos, o2 );
+						Singleton< PanelManager >.Instance.PutObject( (int) Define.Panel.Ghost, charaPos, o2 );
 						ChangeFloorState( o, true );
 						break;
 					}
@@ -406,7 +406,7 @@ public class StageManager : Singleton< StageManager >
 					{
 						GameObject o2 = (GameObject) Instantiate( prStamp, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
-						Singleton< PanelManager >.Instance.PutObject( (int) PanelManager.PanelType.Stamp, charaPos, o2 );
+						Singleton< PanelManager >.Instance.PutObject( (int) Define.Panel.Stamp, charaPos, o2 );
 						ChangeFloorState( o, true );
 						break;
 					}
