@@ -87,6 +87,7 @@ public static class Scenes
 		layout.padding.top = layout.padding.bottom = 90;
 		layout.spacing = 20;
 
+		Obj("Manager").Add<UIManager>();
 		var select = Obj("Select");
 		var scene = select.Add<SelectScene>();
 		scene.Content = content;

@@ -11,7 +11,7 @@ public class Top : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
 	{
-		if (FadeManager.Instance.IsFade() == true){
+		if (FadeManager.Instance.GetFade() == FadeManager.Fade.FadeOut){
 			FadeManager.Instance.BlackIn(0.5f, ()=>{});
 		}
 
