@@ -171,8 +171,19 @@ public class Player
 		Idle(1);
 	}
 
-	/// <summary>"a/b[2]/c": by name from an active root; [i] picks the i-th of several with that name.</summary>
 	static GameObject Find(string path)
+	{
+		var found = Resolve(path);
+		if (found == null || !found.activeInHierarchy)
+		{
+			Console.WriteLine("nothing to press at " + path);
+			return null;
+		}
+		return found;
+	}
+
+	/// <summary>"a/b[2]/c": by name from an active root; [i] picks the i-th of several with that name.</summary>
+	public static GameObject Resolve(string path)
 	{
 		IEnumerable<Transform> level = Engine.Active.Where(g => g.transform.parent == null).Select(g => g.transform);
 		Transform found = null;
@@ -185,12 +196,7 @@ public class Player
 			if (found == null) break;
 			level = Enumerable.Range(0, found.childCount).Select(found.GetChild);
 		}
-		if (found == null || !found.gameObject.activeInHierarchy)
-		{
-			Console.WriteLine("nothing to press at " + path);
-			return null;
-		}
-		return found.gameObject;
+		return found == null ? null : found.gameObject;
 	}
 
 	static string PathOf(Transform t)

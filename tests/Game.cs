@@ -23,8 +23,53 @@ public static class Game
 	public static Player Start(out string output)
 	{
 		if (Directory.Exists(Data)) Directory.Delete(Data, true);
-		StageManager.StageNoNext = -1;
+		Directory.CreateDirectory(Data);
+		// A new process: the game's static state starts over.
+		typeof(Cube).TypeInitializer.Invoke(null, null);
+		typeof(StageManager).TypeInitializer.Invoke(null, null);
+		AdInterstitial.IsDisable = false;
 		return Run(() => new Player(), out output);
+	}
+
+	/// <summary>From the title to stage n through the stage select, past the gimmick popup and the loading screen.</summary>
+	public static string ToStage(this Player player, int n)
+	{
+		SaveManager.Instance.Stage[1].IsClear = true;
+		SaveManager.Instance.Stage[n].IsReleased = true;
+		var output = player.Play("tap", "wait 1.5", "click " + StageButton(n), "click Canvas/SelectPopup/Yes", "wait 1");
+		if (Array.IndexOf(Define.GimmickTutorialStageNo, n) >= 0) output += player.Play("click GimmickTutorial/UI/Close");
+		return output + player.Play("wait 2.1", "click Canvas/Loading/Play", "wait 1");
+	}
+
+	public static string StageButton(int n)
+	{
+		return string.Format("Canvas/Scroll/Content/Group{0}/StageSelectButton(Clone)[{1}]/{2}", (n - 1) / 10, (n - 1) % 10,
+			SaveManager.Instance.Stage[n].IsClear ? "open" : "close");
+	}
+
+	/// <summary>Picks a panel from the bar, taps the cell and, for panels with a direction, the arrow that way.</summary>
+	public static string Put(this Player player, Define.Panel panel, int x, int y, Define.Direction dir = Define.Direction.Max)
+	{
+		var output = player.Play("click Canvas/Panel/Panel" + (int)panel, string.Format("tap {0} {1}", x, y));
+		if (dir == Define.Direction.Max) return output;
+		int[] dx = { 0, 1, 0, -1 }, dy = { 1, 0, -1, 0 };
+		return output + player.Play(string.Format("tap {0} {1}", x + dx[(int)dir], y + dy[(int)dir]));
+	}
+
+	/// <summary>Starts the cube and lets it run to the goal's clear animation, then taps it away.</summary>
+	public static string RunToClear(this Player player, float seconds = 6)
+	{
+		return player.Play("click Canvas/Start", "wait " + seconds, "tap", "wait 0.5");
+	}
+
+	public static int Count(Define.Panel panel) { return PanelManager.Instance.Panel[(int)panel].num; }
+
+	public static Define.Gimmick At(int x, int y) { return StageManager.Instance.GetGimmick(new Position(x, y)); }
+
+	public static bool Shown(string path)
+	{
+		var go = Player.Resolve(path);
+		return go != null && go.activeInHierarchy;
 	}
 
 	public static string Play(this Player player, params string[] commands)
