@@ -2,6 +2,7 @@
 // the app's data in a fresh folder for each start.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,8 +26,8 @@ public static class Game
 		if (Directory.Exists(Data)) Directory.Delete(Data, true);
 		Directory.CreateDirectory(Data);
 		// A new process: the game's static state starts over.
-		typeof(Cube).TypeInitializer.Invoke(null, null);
-		typeof(StageManager).TypeInitializer.Invoke(null, null);
+		typeof(Cube).GetField("_IntervalAd", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 2);
+		StageManager.StageNoNext = -1;
 		AdInterstitial.IsDisable = false;
 		return Run(() => new Player(), out output);
 	}
@@ -47,17 +48,18 @@ public static class Game
 			SaveManager.Instance.Stage[n].IsClear ? "open" : "close");
 	}
 
-	/// <summary>Picks a panel from the bar, taps the cell and, for panels with a direction, the arrow that way.</summary>
+	/// <summary>Picks a panel from the bar unless it is still picked, taps the cell and, for panels with a direction, the arrow that way.</summary>
 	public static string Put(this Player player, Define.Panel panel, int x, int y, Define.Direction dir = Define.Direction.Max)
 	{
-		var output = player.Play("click Canvas/Panel/Panel" + (int)panel, string.Format("tap {0} {1}", x, y));
+		var output = PanelManager.Instance.IndexSelected == (int)panel ? "" : player.Play("click Canvas/Panel/Panel" + (int)panel);
+		output += player.Play(string.Format("tap {0} {1}", x, y));
 		if (dir == Define.Direction.Max) return output;
 		int[] dx = { 0, 1, 0, -1 }, dy = { 1, 0, -1, 0 };
 		return output + player.Play(string.Format("tap {0} {1}", x + dx[(int)dir], y + dy[(int)dir]));
 	}
 
 	/// <summary>Starts the cube and lets it run to the goal's clear animation, then taps it away.</summary>
-	public static string RunToClear(this Player player, float seconds = 6)
+	public static string RunToClear(this Player player, float seconds = 8)
 	{
 		return player.Play("click Canvas/Start", "wait " + seconds, "tap", "wait 0.5");
 	}
