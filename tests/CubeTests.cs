@@ -53,7 +53,10 @@ public class CubeTests
 	{
 		var player = Game.Start();
 		player.ToStage(41);
-		player.Play("click Canvas/Start", "wait 9");
+		foreach (var y in new[] { 2, 3, 4, 5 }) player.Put(Define.Panel.Stamp, 1, y);
+		player.Put(Define.Panel.Arrow, 1, 6, Define.Direction.Right);
+		player.Put(Define.Panel.Stamp, 2, 6);
+		player.Play("click Canvas/Start", "wait 12");
 		Assert.True(Failed);
 
 		player.Play("click Canvas/Failed/Close");
