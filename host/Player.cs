@@ -12,8 +12,15 @@ using UnityEngine.UI;
 
 public class Player
 {
-	/// <summary>Where the parts bar and the buttons sit, over the GamePanel collider.</summary>
-	static readonly Vector3 BarPoint = new Vector3(540, 96, 0);
+	/// <summary>Where the parts bar and the buttons sit: over the game's GamePanel collider, else at the bottom.</summary>
+	static Vector3 BarPoint
+	{
+		get
+		{
+			var bar = GameObject.Find("CameraRig/Main Camera/GamePanel");
+			return bar != null ? Camera.main.WorldToScreenPoint(bar.transform.position) : new Vector3(540, 96, 0);
+		}
+	}
 	static readonly Vector3 Center = new Vector3(540, 960, 0);
 	Vector3 _Last;
 

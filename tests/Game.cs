@@ -76,10 +76,19 @@ public static class Game
 
 	public static string Play(this Player player, params string[] commands)
 	{
-		Run(() =>
+		return Output(() =>
 		{
 			foreach (var c in commands) player.Do(c);
-			return player;
+		});
+	}
+
+	/// <summary>What the game and the stand-ins print while the action runs.</summary>
+	public static string Output(Action act)
+	{
+		Run(() =>
+		{
+			act();
+			return null;
 		}, out var output);
 		return output;
 	}
