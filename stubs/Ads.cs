@@ -31,7 +31,8 @@ namespace GoogleMobileAds.Api
 	public class BannerView
 	{
 		readonly string _What;
-		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+		/// <summary>Nothing is loaded from a network here, so a load never fails.</summary>
+		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad { add { } remove { } }
 		public BannerView(string id, AdSize size, AdPosition position, int x, int y)
 		{
 			_What = "AdMob " + size + " " + id + " at " + position + (position == AdPosition.Custom ? " (" + x + ", " + y + ")" : "");

@@ -102,6 +102,13 @@ namespace UnityEngine
 			if (_Active == value) return;
 			_Active = value;
 			if (value) Engine.WakeAll();
+			else Disable(this);
+		}
+		/// <summary>Scripts of a hidden hierarchy get OnEnable again when it shows.</summary>
+		static void Disable(GameObject g)
+		{
+			foreach (var b in g._Components.OfType<Behaviour>()) b._Enabled = false;
+			foreach (var child in g.transform._Children) Disable(child.gameObject);
 		}
 
 		public T AddComponent<T>() where T : Component, new()
@@ -299,10 +306,6 @@ namespace UnityEngine
 		internal static void WakeAll()
 		{
 			if (Building > 0) return;
-			foreach (var g in Objects.Where(g => !g.activeInHierarchy))
-			{
-				foreach (var b in g._Components.OfType<Behaviour>()) b._Enabled = false;
-			}
 			bool again = true;
 			while (again)
 			{
