@@ -157,7 +157,6 @@ namespace UnityEngine
 		public Transform transform { get { return _GameObject.transform; } }
 		public override string name { get { return _GameObject.name; } set { _GameObject.name = value; } }
 		public T GetComponent<T>() { return _GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return _GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return _GameObject.GetComponents<T>(); }
 	}
 
@@ -260,8 +259,8 @@ namespace UnityEngine
 		static readonly List<(float time, Action action)> _Later = new List<(float, Action)>();
 		static string _PendingScene;
 		internal static int Building;
-		public static int FrameCount { get; private set; }
-		public static float Now { get; private set; }
+		internal static int FrameCount { get; private set; }
+		internal static float Now { get; private set; }
 		public static string SceneName { get; private set; }
 
 		internal static IEnumerable<GameObject> ActiveObjects() { return Objects.Where(g => g.activeInHierarchy).ToList(); }

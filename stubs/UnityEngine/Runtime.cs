@@ -201,7 +201,7 @@ namespace UnityEngine
 		float _Time;
 
 		public void SetBool(string name, bool value) { _Params[name] = value; }
-		public bool GetBool(string name) { return _Params.TryGetValue(name, out var v) && v; }
+		bool GetBool(string name) { return _Params.TryGetValue(name, out var v) && v; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 		{
 			return new AnimatorStateInfo { Name = _State ?? DefaultState, normalizedTime = _Time };
@@ -246,7 +246,7 @@ namespace UnityEngine
 	{
 		public float volume = 1;
 		public bool isPlaying { get; private set; }
-		public bool IsPaused { get; private set; }
+		bool IsPaused { get; set; }
 		public void Play() { isPlaying = true; IsPaused = false; }
 		public void Stop() { isPlaying = IsPaused = false; }
 		public void Pause() { if (isPlaying) { isPlaying = false; IsPaused = true; } }
