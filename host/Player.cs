@@ -225,9 +225,10 @@ public class Player
 	static string Tile(Define.Gimmick g)
 	{
 		if (Tiles.TryGetValue(g, out var s)) return s;
+		// The rest have a direction: StartUp "S^", StartBombRight "B>", ArrowDown "Av", ConveyorLeft "C<", GhostUp "H^".
 		var name = g.ToString();
-		var dir = "^>v<"[(int)Enum.Parse(typeof(Define.Direction), new[] { "Up", "Right", "Down", "Left" }.First(name.EndsWith))];
-		return (name.StartsWith("StartBomb") ? "B" : name.Substring(0, 1).Replace("G", "H")) + dir;
+		int dir = Array.FindIndex(new[] { "Up", "Right", "Down", "Left" }, name.EndsWith);
+		return (name.StartsWith("StartBomb") ? "B" : name.StartsWith("Ghost") ? "H" : name.Substring(0, 1)) + "^>v<"[dir];
 	}
 
 	/// <summary>What a player would see: scene, fade, dialog, popups, texts, buttons, sound and the board.</summary>

@@ -57,7 +57,7 @@ public static class Scenes
 		var sound = Obj("SoundManager");
 		sound.Add<SoundManager>().BgmCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 		var bgm = Obj("bgm", sound.transform);
-		foreach (var b in Enum.GetValues(typeof(SoundManager.Bgm)).Cast<SoundManager.Bgm>().Where(b => b != SoundManager.Bgm.None)) bgm.Add<AudioSource>();
+		for (int i = 0; i < (int)SoundManager.Bgm.None; i++) bgm.Add<AudioSource>();
 		var se = Obj("se", sound.transform);
 		foreach (var s in Enum.GetValues(typeof(SoundManager.Se))) se.Add<AudioSource>();
 		Obj("FadeManager").Add<FadeManager>();
