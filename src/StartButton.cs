@@ -25,6 +25,12 @@ public class StartButton : MonoBehaviour
 	/// タップ.
 	public void OnTap()
 	{
+		// チュートリアル中は指示されるまでスタートさせない.
+		if( !_IsStart && !Singleton< TutorialManager >.Instance.IsActiveButton( TutorialCommand.Button.Start ) )
+		{
+			return;
+		}
+
 		// Flips the state first, so the branch below sees the state from before the tap.
 		EnableStart( _IsStart );
 

@@ -50,7 +50,10 @@ public class PlayTests
 		var player = Game.Start();
 		player.Play("tap", "wait 4.5");
 		Assert.Equal(TutorialMessage.TextT1[0], TutorialText);
-		player.Play("tap", "wait 3");
+		// Start before the tutorial asks for it starts nothing; the click is a tap on the text too.
+		player.Play("click Canvas/Start", "wait 5");
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Cube"));
+		Assert.True(Game.Shown("Canvas/Start"));
 		Assert.Equal(TutorialMessage.TextT1[1], TutorialText);
 		player.Play("tap", "wait 3", "tap", "wait 0.5");
 		Assert.False(Game.Shown("Canvas/TutorialText"));
@@ -81,22 +84,29 @@ public class PlayTests
 		for (int i = 0; i < 5; i++) player.Play("tap", "wait 3");
 		Assert.True(next.interactable);
 		Assert.False(GameObject.Find("Canvas/Clear/Buttons/StageSelect").GetComponent<Button>().interactable);
-		player.Play("click Canvas/Clear/Buttons/Next", "wait 1");
-		Assert.Equal(2, StageManager.StageNoNext);
+		player.Play("click Canvas/Clear/Buttons/Next", "wait 2");
+		Assert.Equal(2, StageManager.Instance.StageNo);
+		Assert.Equal(Define.GimmickTutorialText[0], GameObject.Find("GimmickTutorial/UI/Text").GetComponent<Text>().text);
 	}
 
 	[Fact]
 	public void AGimmickStageOpensItsTutorialAfterTheSnapshot()
 	{
 		var player = Game.Start();
-		SaveManager.Instance.Stage[1].IsClear = true;
-		player.Play("tap", "wait 1.5", "click " + Game.StageButton(2), "click Canvas/SelectPopup/Yes", "wait 1");
+		player.Play("click Canvas/AllStage", "wait 4.5", "click Canvas/Back", "wait 2");
+		player.Play("click " + Game.StageButton(35), "click Canvas/SelectPopup/Yes", "wait 1");
 
+		Assert.Equal("35", GameObject.Find("Canvas/StageNo").GetComponent<Text>().text);
 		Assert.True(Game.Shown("GimmickTutorial/UI"));
-		Assert.Equal(Define.GimmickTutorialText[0], GameObject.Find("GimmickTutorial/UI/Text").GetComponent<Text>().text);
+		Assert.Equal(Define.GimmickTutorialText[5], GameObject.Find("GimmickTutorial/UI/Text").GetComponent<Text>().text);
 		Assert.True(UIManager.Instance.IsPopup);
 		player.Play("click GimmickTutorial/UI/Close");
 		Assert.False(Game.Shown("GimmickTutorial/UI"));
+
+		player.Play("wait 2.1", "click Canvas/Loading/Play", "wait 1");
+		player.Put(Define.Panel.Ghost, 2, 2, Define.Direction.Right);
+		player.RunToClear();
+		Assert.True(Game.Shown("Canvas/Clear"));
 	}
 
 	[Fact]
