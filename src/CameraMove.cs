@@ -179,7 +179,7 @@ public class CameraMove : MonoBehaviour {
 		// The scan order makes the last match the cell with the smallest row and, within it, the
 		// smallest column.
 		for(int l = Define.FLOOR_Y - 1; l >= 0; --l) {
-			for(int c = 0; c < Define.FLOOR_X; ++c) {
+			for(int c = Define.FLOOR_X - 1; c >= 0 ; --c) {
 				if(stage[l, c] > 0) {
 					min_c	= c;
 					min_l	= l;
@@ -188,7 +188,7 @@ public class CameraMove : MonoBehaviour {
 		}
 		// The last match here is the cell with the largest row and, within it, the largest column.
 		for(int l = 0; l < Define.FLOOR_Y; ++l) {
-			for(int c = Define.FLOOR_X - 1; c >= 0 ; --c) {
+			for(int c = 0; c < Define.FLOOR_X; ++c) {
 				if(stage[l, c] > 0) {
 					max_c	= c;
 					max_l	= l;

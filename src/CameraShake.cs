@@ -56,15 +56,16 @@ public class CameraShake : MonoBehaviour {
 	//揺れを開始
 	public void Shake(float time = 0.1f, System.Action cb = null) {
 		_Update				= UpdateShake;
-		// The restore point is taken at the call, so a Shake started mid-shake saves the shaken
-		// position.
-		_SavePosition		= transform.position;
+		// The restore point is taken only when no shake is running, so a Shake started mid-shake
+		// keeps the position from before the first one.
+		if(_LifeTime == 0.0f) {
+			_SavePosition	= transform.position;
+		}
 		_LowRangeY			= _SavePosition.y - _Range;
 		_MaxRangeY			= _SavePosition.y + _Range;
 		_LowRangeX			= _SavePosition.x - _Range;
 		_MaxRangeX			= _SavePosition.x + _Range;
-		// The time argument is not used; the length always comes from _ShakeTime, set in Start.
-		_LifeTime			= _ShakeTime;
+		_LifeTime			= time;
 		_Callback			= cb;
 	}
 }

@@ -447,6 +447,8 @@ public class Cube : MonoBehaviour
 
         // Kept so the tile dropped is the one stood on, since _Pos changes before _Finish runs.
         _PosFloorFall = _Pos.Clone();
+
+        _IsSoundMove = false;
     }
 
     private void UpdateFloorFall()

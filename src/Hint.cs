@@ -40,6 +40,7 @@ public class Hint : PopupBase {
 			// The thumbnail is written only when the folder already exists; it is never created
 			// here.
 			System.IO.File.WriteAllBytes (string.Format (Define.PATH_STAGE_THUMBNAIL, StageManager.Instance.StageNo), _Temp.EncodeToPNG ());
+			Destroy (_Temp);
 		}
 
 		// フレームレート待ち終了時には、生成したキャンバスを非表示にする.
@@ -65,9 +66,10 @@ public class Hint : PopupBase {
 		_Image.ReadPixels (new Rect (0, 0, Resolution.width, Resolution.height), 0, 0);
 		_Image.Apply ();
 
-		// Sets the camera back to drawing to the screen; the RenderTexture itself is not released
-		// here.
+		// Sets the camera back to drawing to the screen, then releases the RenderTexture.
 		Camera.targetTexture = null;
+		RenderTexture.active = null;
+		Destroy (Renderer);
 
 		// 戻す
 		Camera.orthographicSize = _Size;

@@ -300,7 +300,8 @@ public class HintVideo : PopupBase
             // waiting.
             if (timer >= 3.0f)
             {
-                // タイムアウトしたら抜ける
+                // タイムアウトしたら抜ける（遅れて届いた読込では動画を出さない）
+                _IsLoadWait = false;
                 break;
             }
         }

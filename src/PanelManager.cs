@@ -212,6 +212,7 @@ public class PanelManager : Singleton<PanelManager>
         }
 
         _PutCallback = null;
+        _RemoveCallback = null;
 
         if(GameManager.Instance.IsAction)
         {
@@ -286,13 +287,13 @@ public class PanelManager : Singleton<PanelManager>
             return;
         }
 
-        // A second finger means pinch or pan, so the preview is hidden and its cell forgotten
+        // A second finger means pinch or pan, so the preview is hidden and its cell restored
         // until one finger is left.
         if (Input.touchCount >= 2)
         {
             // 2本指で操作中
             _SelectingObject.SetActive(false);
-            _SelectingObjectPos = null;
+            RestoreFloorState();
             _PanelArrow.SetActive(false);
             return;
         }

@@ -163,6 +163,7 @@ public class SoundManager : Singleton<SoundManager>
 		{
 			// Without a fade the volume is set once here, and UpdateBgm re-applies default times
 			// config volume every frame while the source is playing.
+			_BgmVolFade = VolumeFade.None;
 			_CurrentBgm.volume = _DefaultBgmVolume * BgmConfigVolume;
 		}
 	}
@@ -189,6 +190,11 @@ public class SoundManager : Singleton<SoundManager>
 			{
 				_CurrentBgm.Stop();
 			}
+		}
+		// 音が出ていないので即停止.
+		else
+		{
+			_CurrentBgm.Stop();
 		}
 	}
 

@@ -95,11 +95,10 @@ public class StageDatabase : Singleton< StageDatabase >
 
 		if( _Dict.ContainsKey( no ) )
 		{
-			// Increments the local copy, saves it, then fetches to pick up counts from other
-			// players.
+			// Increments the local copy, saves it, then once saved fetches to pick up counts from
+			// other players.
 			_Dict[ no ].Increment( "play" );
-			_Dict[ no ].SaveAsync();
-			_Dict[ no ].FetchAsync();
+			_Dict[ no ].SaveAsync( ( NCMBException e ) => _Dict[ no ].FetchAsync() );
 		}
 	}
 
@@ -113,8 +112,7 @@ public class StageDatabase : Singleton< StageDatabase >
 		if( _Dict.ContainsKey( no ) )
 		{
 			_Dict[ no ].Increment( "clear" );
-			_Dict[ no ].SaveAsync();
-			_Dict[ no ].FetchAsync();
+			_Dict[ no ].SaveAsync( ( NCMBException e ) => _Dict[ no ].FetchAsync() );
 		}
 	}
 

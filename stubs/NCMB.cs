@@ -43,7 +43,8 @@ namespace NCMB
 			_Increments[key] = (_Increments.TryGetValue(key, out var n) ? n : 0) + 1;
 		}
 
-		public void SaveAsync()
+		/// <summary>Writes the record, then calls back, as the service answers a save.</summary>
+		public void SaveAsync(Action<NCMBException> callback)
 		{
 			var store = Store.Load();
 			var record = Store.Find(store, _ClassName, this["objectId"] as string);
@@ -66,6 +67,7 @@ namespace NCMB
 			}
 			_Increments.Clear();
 			Store.Save(store);
+			callback(null);
 		}
 
 		public void FetchAsync()

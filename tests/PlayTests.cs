@@ -210,8 +210,13 @@ public class PlayTests
 	public void TheBackButtonFadesToTheSelectAndLogsARetire()
 	{
 		var player = Game.Start();
+		SaveManager.Instance.Stage[1].IsClear = true;
+		player.Play("click Canvas/Setting/SoundOn");
 		player.ToStage(4);
-		var output = player.Play("click Canvas/Back", "wait 1");
+		// With the sound off the game's BGM stops at once.
+		var output = player.Play("click Canvas/Back");
+		Assert.False(GameObject.Find("SoundManager/bgm").GetComponents<AudioSource>()[(int)SoundManager.Bgm.Game].isPlaying);
+		output += player.Play("wait 1");
 		Assert.Equal("select", Engine.SceneName);
 		Assert.Contains("[analytics] event Retire / Stage4", output);
 
@@ -225,8 +230,11 @@ public class PlayTests
 	public void TheCameraStartsOnTheStageAndPansAndZoomsWithinItsLimits()
 	{
 		var player = Game.Start();
-		player.ToStage(7);
+		player.ToStage(4);
 		var camera = Camera.main;
+		// Framed between the stage's first cell (2, 1) and its last (5, 2).
+		Assert.Equal(1.4f, camera.transform.localPosition.x, 3);
+		Assert.Equal(5.618f, camera.orthographicSize, 3);
 		Assert.Equal(CameraMove.ClampPos(camera.transform.localPosition, camera.orthographicSize).ToString(), camera.transform.localPosition.ToString());
 		var start = camera.transform.localPosition;
 
