@@ -90,12 +90,12 @@ public class CameraMove : MonoBehaviour {
 		if (Input.GetMouseButtonDown (0)) {
 			Ray ray		= Camera.main.ScreenPointToRay(Input.mousePosition);
 			RaycastHit hit	= new RaycastHit ();
-			// A first hit on this layer blocks panning for the whole touch; the other layer blocks
-			// it only while a panel is being selected.
-			if (Physics.Raycast (ray, out hit, Mathf.Infinity, 4096)) {
+			// A first hit on the panel UI blocks panning for the whole touch; a tap dummy blocks it
+			// only while a panel is being selected.
+			if (Physics.Raycast (ray, out hit, Mathf.Infinity, (int)Define.Layout.PanelUI)) {
 				_IsDisableArea				= true;
 			} else {
-				if (Physics.Raycast (ray, out hit, Mathf.Infinity, 1024)) {
+				if (Physics.Raycast (ray, out hit, Mathf.Infinity, (int)Define.Layout.TapDummy)) {
 					if (PanelManager.Instance.IsSelecting) {
 						_IsDisableArea				= true;
 					}
@@ -107,7 +107,7 @@ public class CameraMove : MonoBehaviour {
 			//タッチ中
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			RaycastHit hit = new RaycastHit ();
-			if (Physics.Raycast (ray, out hit, Mathf.Infinity, 5120)) {
+			if (Physics.Raycast (ray, out hit, Mathf.Infinity, (int)Define.Layout.PanelArea)) {
 				if(!_IsDisableArea) {
 					PanelManager.Instance.IsControlCamera	= true;
 				}
@@ -180,7 +180,7 @@ public class CameraMove : MonoBehaviour {
 		// smallest column.
 		for(int l = Define.FLOOR_Y - 1; l >= 0; --l) {
 			for(int c = Define.FLOOR_X - 1; c >= 0 ; --c) {
-				if(stage[l, c] > 0) {
+				if(stage[l, c] > Define.Gimmick.None) {
 					min_c	= c;
 					min_l	= l;
 				}
@@ -189,7 +189,7 @@ public class CameraMove : MonoBehaviour {
 		// The last match here is the cell with the largest row and, within it, the largest column.
 		for(int l = 0; l < Define.FLOOR_Y; ++l) {
 			for(int c = 0; c < Define.FLOOR_X; ++c) {
-				if(stage[l, c] > 0) {
+				if(stage[l, c] > Define.Gimmick.None) {
 					max_c	= c;
 					max_l	= l;
 				}

@@ -254,9 +254,8 @@ public class Cube : MonoBehaviour
 
         if (!_IsGhost && Singleton<StageManager>.Instance.IsBombCube)
         {
-            // Gimmick 0 is taken as no floor; with no floor the cube falls instead, so the bomb
-            // only fails on a tile.
-            if (Singleton<StageManager>.Instance.GetGimmick(_Pos) != 0 && _Bomb.Contact())
+            // With no floor the cube falls instead, so the bomb only fails on a tile.
+            if (Singleton<StageManager>.Instance.GetGimmick(_Pos) != Define.Gimmick.None && _Bomb.Contact())
             {
                 // Failed() still runs after Destroy because destruction is deferred to the end of
                 // the frame.

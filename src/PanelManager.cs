@@ -149,9 +149,9 @@ public class PanelManager : Singleton<PanelManager>
         {
             for (int j = 0; j < Define.FLOOR_X; j++)
             {
-                // Cells with gimmick 0 get no tap dummy, so the raycast finds nothing to hit
+                // Cells with no gimmick get no tap dummy, so the raycast finds nothing to hit
                 // there.
-                if (StageManager.Instance.GetGimmick(new Position(j, i)) == 0)
+                if (StageManager.Instance.GetGimmick(new Position(j, i)) == Define.Gimmick.None)
                 {
                     continue;
                 }
@@ -353,7 +353,7 @@ public class PanelManager : Singleton<PanelManager>
         };
 
         // マウス位置からレイが出てヒットしたら
-        if (Physics.Raycast(ray, out hit, float.PositiveInfinity, 5120))
+        if (Physics.Raycast(ray, out hit, float.PositiveInfinity, (int)Define.Layout.PanelArea))
         {
             GameObject hitObj = hit.collider.gameObject;
             // Grid cells are whole units, so the hit object's x and z are truncated to give column
@@ -516,7 +516,7 @@ public class PanelManager : Singleton<PanelManager>
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit = new RaycastHit();
 
-        if (Physics.Raycast(ray, out hit, float.PositiveInfinity, 2048))
+        if (Physics.Raycast(ray, out hit, float.PositiveInfinity, (int)Define.Layout.ArrowPanel))
         {
             if (Input.GetMouseButtonUp(0))
             {
@@ -630,7 +630,7 @@ public class PanelManager : Singleton<PanelManager>
             else if (Input.GetMouseButtonUp(0) && _ArrowCancelDistance <= 10.0f)
             {
                 // 矢印のオブジェクト以外を押したら矢印の選択を解除
-                if (!Physics.Raycast(ray, out hit, float.PositiveInfinity, 4096))
+                if (!Physics.Raycast(ray, out hit, float.PositiveInfinity, (int)Define.Layout.PanelUI))
                 {
                     _SelectingObject.SetActive(false);
                     _Update = UpdatePut;
@@ -722,7 +722,7 @@ public class PanelManager : Singleton<PanelManager>
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit = new RaycastHit();
 
-        if (Physics.Raycast(ray, out hit, float.PositiveInfinity, 5120))
+        if (Physics.Raycast(ray, out hit, float.PositiveInfinity, (int)Define.Layout.PanelArea))
         {
             if (Input.GetMouseButtonUp(0))
             {
