@@ -48,7 +48,7 @@ public class AdRectangleADG : MonoBehaviour {
 		float	dpi		= Utility.GetDensity ();
 		// Screen height relative to the design height, e.g. 1334 on a 667 base gives 2.
 		float	base_x	= Resolution.height / Define.BASE_SCREEN_HEIGHT;
-		float	air_y	= (float)BaseHeight * base_x;
+		float	air_y	= BaseHeight * base_x;
 		float	adg_y	= Height * dpi;
 		// Allowed height over native ad height; with the example above, 1500 / (250 * 2 dpi) = 3,
 		// capped to 1 below so the ad is only ever shrunk.
@@ -64,8 +64,8 @@ public class AdRectangleADG : MonoBehaviour {
 		ADGRectangleSDK.AdType				= "FREE";
 		ADGRectangleSDK.Horizontal			= "CENTER";
 		ADGRectangleSDK.Vertical			= "TOP";
-		ADGRectangleSDK.Width				= (int)((float)Width * scale);
-		ADGRectangleSDK.Height				= (int)((float)Height * scale);
+		ADGRectangleSDK.Width				= (int)(Width * scale);
+		ADGRectangleSDK.Height				= (int)(Height * scale);
 		ADGRectangleSDK.Scale				= scale;
 		ADGRectangleSDK.IsIOSEasyPosition	= true;
 		ADGRectangleSDK.MessageObjName		= "Ad";

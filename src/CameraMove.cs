@@ -196,8 +196,8 @@ public class CameraMove : MonoBehaviour {
 			}
 		}
 		//中心の座標を求める
-		float	center_c	= (float)(min_c + max_c) * 0.5f;
-		float	center_l	= (float)(min_l + max_l) * 0.5f;
+		float	center_c	= (min_c + max_c) * 0.5f;
+		float	center_l	= (min_l + max_l) * 0.5f;
 
 		//距離からカメラズームを決める
 		float	distance	= Vector2.Distance(new Vector2(min_c, min_l), new Vector2(max_c, max_l));

@@ -471,7 +471,7 @@ public class Cube : MonoBehaviour
         if (!_IsGhost)
         {
             GameObject goBox = Resources.Load<GameObject>(Define.PATH_PREFAB_BOX);
-            GameObject go = Instantiate(goBox, new Vector3(_Pos.X, 0, _Pos.Y), Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(goBox, new Vector3(_Pos.X, 0, _Pos.Y), Quaternion.identity);
             go.GetComponent<Cube>().Ghost(_Pos, Singleton<StageManager>.Instance.GetDirGhost(_Pos));
 
             Material goMat = Resources.Load<Material>(Define.PATH_MAT_CUBE_GHOST);
@@ -527,13 +527,13 @@ public class Cube : MonoBehaviour
                 _Animator.SetBool("IsWarpIn", false);
 
                 GameObject goEffect = Resources.Load<GameObject>(Define.PATH_EFT_CLEAR);
-                GameObject goEffectInstance =  Instantiate(goEffect) as GameObject;
+                GameObject goEffectInstance = Instantiate(goEffect);
                 goEffectInstance.transform.position = new Vector3(_Pos.X, 1.0f, _Pos.Y);
 
                 _EffectAnimator = goEffectInstance.GetComponent<Animator>();
 
                 goEffect = Resources.Load<GameObject>(Define.PATH_EFT_KIRA);        
-                _EftKira = Instantiate(goEffect) as GameObject;
+                _EftKira = Instantiate(goEffect);
                 _EftKira.transform.position = new Vector3(_Pos.X, 1.0f, _Pos.Y);
 
                 Singleton<SoundManager>.Instance.PlaySe(SoundManager.Se.Goal);
@@ -690,7 +690,7 @@ public class Cube : MonoBehaviour
         else
         {
             GameObject goStampGimmick = Resources.Load<GameObject>(Define.PATH_PREFAB_STAMP_GIMMICK);
-            _StampGimmick = Instantiate(goStampGimmick, new Vector3(_Pos.X, 0, _Pos.Y), Quaternion.identity) as GameObject;
+            _StampGimmick = Instantiate(goStampGimmick, new Vector3(_Pos.X, 0, _Pos.Y), Quaternion.identity);
 
             _Animator.SetBool("IsStamp", true);
         }

@@ -68,7 +68,7 @@ public class SelectScene : MonoBehaviour
                             , stage_no / 10));
 						var lockObj = GameObject.Instantiate (lockPref);
 						lockObj.transform.SetParent (group.transform, false);
-						func = (System.Action)Utility.Nothing;
+						func = Utility.Nothing;
 					};
 				}
 

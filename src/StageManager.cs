@@ -83,7 +83,7 @@ public class StageManager : Singleton< StageManager >
 		}
 
 		// ステージデータロード.
-		StageAsset asset = (StageAsset) Resources.Load< StageAsset >( string.Format( "Stage/stage{0}", StageNo ) );
+		StageAsset asset = Resources.Load< StageAsset >( string.Format( "Stage/stage{0}", StageNo ) );
 		if( asset != null )
 		{
 			for( int y = 0; y < Define.FLOOR_Y; y++ )
@@ -101,7 +101,7 @@ public class StageManager : Singleton< StageManager >
 		else
 		{
 			StageNo = 0;
-			asset = (StageAsset) Resources.Load< StageAsset >( string.Format( "Stage/stage{0}", StageNo ) );
+			asset = Resources.Load< StageAsset >( string.Format( "Stage/stage{0}", StageNo ) );
 			for( int y = 0; y < Define.FLOOR_Y; y++ )
 			{
 				for( int x = 0; x < Define.FLOOR_X; x++ )
@@ -251,9 +251,7 @@ public class StageManager : Singleton< StageManager >
 	// ステージオブジェクトおよび内部データ生成.
 	private void CreateStage( Define.Gimmick[,] src = null )
 	{
-		_Stage = new Define.Gimmick[ Define.FLOOR_Y, Define.FLOOR_X ];
-		// The new array above is replaced by the clone; _Stage always starts as a copy of the
-		// source layout.
+		// _Stage always starts as a copy of the source layout.
 		_Stage = (Define.Gimmick[,]) _StageSource.Clone();
 
 		GameObject Root = GameObject.Find( "stage/set" );
@@ -296,7 +294,7 @@ public class StageManager : Singleton< StageManager >
 					// 右回転.
 					case Define.Gimmick.TurnRight:
 					{
-						GameObject o2 = (GameObject) Instantiate( prTurnRight, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prTurnRight, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						Singleton< PanelManager >.Instance.PutObject( (int) Define.Panel.TurnRight, charaPos, o2 );
 						ChangeFloorState( o, true );
@@ -308,7 +306,7 @@ public class StageManager : Singleton< StageManager >
 					case Define.Gimmick.ArrowDown:
 					case Define.Gimmick.ArrowLeft:
 					{
-						GameObject o2 = (GameObject) Instantiate( prArrow, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prArrow, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						// Assumes the four directions follow each other in Up, Right, Down, Left
 						// order, so e.g. ArrowDown is 2 times 90 = 180 degrees.
@@ -323,11 +321,11 @@ public class StageManager : Singleton< StageManager >
 						GameObject o2;
 						if( IsStamp )
 						{
-							o2 = (GameObject) Instantiate( prGoalStamp, pos, Quaternion.identity );
+							o2 = Instantiate( prGoalStamp, pos, Quaternion.identity );
 						}
 						else
 						{
-							o2 = (GameObject) Instantiate( prGoal, pos, Quaternion.identity );
+							o2 = Instantiate( prGoal, pos, Quaternion.identity );
 						}
 						o2.transform.parent = Root.transform;
 						ChangeFloorState( o, true );
@@ -336,7 +334,7 @@ public class StageManager : Singleton< StageManager >
 					// 置けないパネル.
 					case Define.Gimmick.DontPut:
 					{
-						GameObject o2 = (GameObject) Instantiate( prDontPut, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prDontPut, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						ChangeFloorState( o, true );
 						break;
@@ -350,7 +348,7 @@ public class StageManager : Singleton< StageManager >
 					case Define.Gimmick.Transparent:
 					{
 						o.SetActive( false );
-						GameObject o2 = (GameObject) Instantiate( prTransparent, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prTransparent, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						_Transparent.Add( new TransparentData( o2, new Position( x, y ) ) );
 						break;
@@ -358,7 +356,7 @@ public class StageManager : Singleton< StageManager >
 					// スイッチ床.
 					case Define.Gimmick.Switch:
 					{
-						GameObject o2 = (GameObject) Instantiate( prSwitch, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prSwitch, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						var sw = new SwitchData( x, y );
 						sw.Anim = o2.transform.GetChild(0).GetChild(0).GetComponent< Animator >();
@@ -372,7 +370,7 @@ public class StageManager : Singleton< StageManager >
 					case Define.Gimmick.ConveyorDown:
 					case Define.Gimmick.ConveyorLeft:
 					{
-						GameObject o2 = (GameObject) Instantiate( prConveyor, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prConveyor, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						o2.transform.GetChild(0).rotation = Quaternion.AngleAxis( ( (int) _Stage[ y, x ] - (int) Define.Gimmick.ConveyorUp ) * 90.0f, Vector3.up );
 						Singleton< PanelManager >.Instance.PutObject( (int) Define.Panel.Conveyor, charaPos, o2 );
@@ -382,7 +380,7 @@ public class StageManager : Singleton< StageManager >
 					// ワープ.
 					case Define.Gimmick.Warp:
 					{
-						GameObject o2 = (GameObject) Instantiate( prWarp, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prWarp, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						Singleton< PanelManager >.Instance.PutObject( (int) Define.Panel.Warp, charaPos, o2 );
 						ChangeFloorState( o, true );
@@ -394,7 +392,7 @@ public class StageManager : Singleton< StageManager >
 					case Define.Gimmick.GhostDown:
 					case Define.Gimmick.GhostLeft:
 					{
-						GameObject o2 = (GameObject) Instantiate( prGhost, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prGhost, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						o2.transform.GetChild(0).rotation = Quaternion.AngleAxis( ( (int) _Stage[ y, x ] - (int) Define.Gimmick.GhostUp ) * 90.0f, Vector3.up );
 						Singleton< PanelManager >.Instance.PutObject( (int) Define.Panel.Ghost, charaPos, o2 );
@@ -404,7 +402,7 @@ public class StageManager : Singleton< StageManager >
 					// スタンプ.
 					case Define.Gimmick.Stamp:
 					{
-						GameObject o2 = (GameObject) Instantiate( prStamp, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prStamp, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						Singleton< PanelManager >.Instance.PutObject( (int) Define.Panel.Stamp, charaPos, o2 );
 						ChangeFloorState( o, true );
@@ -418,7 +416,7 @@ public class StageManager : Singleton< StageManager >
 					{
 						// The start tile overrides the asset's IsBombCube flag.
 						IsBombCube = false;
-						GameObject o2 = (GameObject) Instantiate( prStart, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prStart, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						o2.transform.GetChild(0).rotation = Quaternion.AngleAxis( ( (int) _Stage[ y, x ] - (int) Define.Gimmick.StartUp ) * 90.0f, Vector3.up );
 						ChangeFloorState( o, true );
@@ -431,7 +429,7 @@ public class StageManager : Singleton< StageManager >
 					case Define.Gimmick.StartBombLeft:
 					{
 						IsBombCube = true;
-						GameObject o2 = (GameObject) Instantiate( prStart, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prStart, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						o2.transform.GetChild(0).rotation = Quaternion.AngleAxis( ( (int) _Stage[ y, x ] - (int) Define.Gimmick.StartBombUp ) * 90.0f, Vector3.up );
 						ChangeFloorState( o, true );
@@ -445,7 +443,7 @@ public class StageManager : Singleton< StageManager >
 					case Define.Gimmick.Fall:
 					{
 						o.SetActive( false );
-						GameObject o2 = (GameObject) Instantiate( prFall, pos, Quaternion.identity );
+						GameObject o2 = Instantiate( prFall, pos, Quaternion.identity );
 						o2.transform.parent = Root.transform;
 						o2.GetComponent< FloorFall >().Pos = new Position( x, y );
 						break;
@@ -578,7 +576,7 @@ public class StageManager : Singleton< StageManager >
 	// ゴーストの向きを取得.
 	public Define.Direction GetDirGhost( Position pos )
 	{
-		return (Define.Direction) (int) ( _Stage[ pos.Y, pos.X ] - Define.Gimmick.GhostUp );
+		return (Define.Direction) ( _Stage[ pos.Y, pos.X ] - Define.Gimmick.GhostUp );
 	}
 
 	// 落ちる床.

@@ -191,7 +191,7 @@ public class TutorialManager : Singleton<TutorialManager> {
 		case TutorialCommand.Cmd.TapNaviOff:
 			// Destroys only the most recent navi, so each TapNaviOn must be paired with a
 			// TapNaviOff before the next one.
-			GameObject.DestroyObject((GameObject)_TapNavi);
+			GameObject.DestroyObject(_TapNavi);
 			_Result = ()=>{
 				return true;
 			};

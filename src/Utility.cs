@@ -71,7 +71,7 @@ public class Utility
 	/// <returns>The native width.</returns>
 	public static int GetNativeWidth()
 	{
-		return (int)((float)Resolution.width / GetDensity());
+		return (int)(Resolution.width / GetDensity());
 	}
 	
 	/// <summary>
@@ -80,7 +80,7 @@ public class Utility
 	/// <returns>The native height.</returns>
 	public static int GetNativeHeight()
 	{
-		return (int)((float)Resolution.height / GetDensity());
+		return (int)(Resolution.height / GetDensity());
 	}
 
 	/// <summary>
