@@ -63,7 +63,7 @@ public class Cube : MonoBehaviour
     private GameObject _EftKira;
     private AdPopup    _AdPopup;
 
-    private Vector3 dir;
+    private Vector3 _RollAxis;
     private bool _IsSoundMove;
 
     private System.Action _UpdateStamp;
@@ -622,13 +622,13 @@ public class Cube : MonoBehaviour
 		{
             // Roll axis in the mesh's local space, since earlier rolls leave the mesh turned;
             // moving forward along Z spins around X.
-            case Define.Direction.Up:    dir = _Mesh.worldToLocalMatrix * Vector3.right; break;
-			case Define.Direction.Down:  dir = _Mesh.worldToLocalMatrix * Vector3.left;  break;
-			case Define.Direction.Right: dir = _Mesh.worldToLocalMatrix * Vector3.back;  break;
-			case Define.Direction.Left:  dir = _Mesh.worldToLocalMatrix * Vector3.forward;  break;
+            case Define.Direction.Up:    _RollAxis = _Mesh.worldToLocalMatrix * Vector3.right; break;
+			case Define.Direction.Down:  _RollAxis = _Mesh.worldToLocalMatrix * Vector3.left;  break;
+			case Define.Direction.Right: _RollAxis = _Mesh.worldToLocalMatrix * Vector3.back;  break;
+			case Define.Direction.Left:  _RollAxis = _Mesh.worldToLocalMatrix * Vector3.forward;  break;
 		}
 
-		dir = dir.normalized;
+		_RollAxis = _RollAxis.normalized;
 
         _IsSoundMove = false;
     }
@@ -645,7 +645,7 @@ public class Cube : MonoBehaviour
 
         // Each frame turns d*90 degrees, so a full step is a quarter turn; d sums to exactly 1
         // thanks to the clamp.
-        _Mesh.localRotation *= Quaternion.AngleAxis(d * 90, dir);
+        _Mesh.localRotation *= Quaternion.AngleAxis(d * 90, _RollAxis);
         // Briefly turns the root toward _Dir so Translate moves along the world direction, then
         // resets it so only the mesh keeps the roll.
         transform.localRotation = Quaternion.Euler(0, (int)_Dir * 90, 0);

@@ -839,9 +839,9 @@ public class PanelManager : Singleton<PanelManager>
         if (putData != null)
         {
             Panel[putData.IndexPanel].num++;
-            if (putData._RemoveCallback != null)
+            if (putData.RemoveCallback != null)
             {
-                putData._RemoveCallback();
+                putData.RemoveCallback();
             }
 
             index = putData.IndexPanel;
@@ -867,9 +867,9 @@ public class PanelManager : Singleton<PanelManager>
             // Every placed panel returns its count and fires its own callback before the list is
             // replaced.
             Panel[put.IndexPanel].num++;
-            if (put._RemoveCallback != null)
+            if (put.RemoveCallback != null)
             {
-                put._RemoveCallback();
+                put.RemoveCallback();
             }
 
             if (put.Obj != null)
@@ -892,7 +892,7 @@ public class PanelManager : Singleton<PanelManager>
             IndexPanel = index;
             Pos = pos;
             Obj = obj;
-            _RemoveCallback = cb;
+            RemoveCallback = cb;
         }
 
         /// <summary>
@@ -913,6 +913,6 @@ public class PanelManager : Singleton<PanelManager>
         /// <summary>
         /// パネル取り除き時のコールバック
         /// </summary>
-        public System.Action _RemoveCallback { get; set; }
+        public System.Action RemoveCallback { get; set; }
     }
 }
