@@ -46,7 +46,7 @@ public class AdRectangleADG : MonoBehaviour {
 		_Init = true;
 
 		float	dpi		= Utility.GetDensity ();
-		// Screen height relative to the design height, e.g. 1334 on a 667 base gives 2.
+		// Screen height relative to the design height, e.g. 3840 on the 1920 base gives 2.
 		float	base_x	= Resolution.height / Define.BASE_SCREEN_HEIGHT;
 		float	air_y	= BaseHeight * base_x;
 		float	adg_y	= Height * dpi;
@@ -55,7 +55,7 @@ public class AdRectangleADG : MonoBehaviour {
 		float	scale	= air_y / adg_y;
 		scale			= Mathf.Min (scale, 1);//1を超えないようにする
 
-		// Top margin that centers the unscaled ad vertically, e.g. 1334*0.5 - 250*2*0.5 = 417.
+		// Top margin that centers the unscaled ad vertically, e.g. 3840*0.5 - 250*2*0.5 = 1670.
 		_CenterOffset	= (int)(Resolution.height * 0.5f - Height * dpi * 0.5f);
 
 		//広告の設定

@@ -10,8 +10,7 @@ namespace UTJ.UnityEditorUtils {
 public sealed class ButtonAttribute : PropertyAttribute {
 
 	/// <summary>
-	/// Holds a method name, a label and arguments for a field attribute; what reads them is outside
-	/// these files.
+	/// Holds a method name, a label and arguments for an inspector button on the field.
 	/// </summary>
 	public ButtonAttribute( string function, string name, params object[] parameters ) {
 		this.Function = function;

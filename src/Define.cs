@@ -283,11 +283,9 @@ public class Define {
 	public static readonly string PATH_PREFAB_STAMP_GIMMICK		= "Prefab/stamp_gimmick";
 	/// <summary>
 	/// フォーマット定義.
-	/// </summary>
-	public static readonly string PATH_SELECT_LOCK_MSG			= "Prefab/UI/StageSelectLockMessage{0}";
-	/// <summary>
 	/// {0} picks which lock message prefab to load.
 	/// </summary>
+	public static readonly string PATH_SELECT_LOCK_MSG			= "Prefab/UI/StageSelectLockMessage{0}";
 	public static readonly string PATH_SELECT_GROUP				= "Prefab/UI/StageSelectGroup";
 	/// <summary>
 	/// エフェクト.

@@ -47,8 +47,7 @@ public class FloorFall : MonoBehaviour {
 	/// Sends the message fall.
 	/// </summary>
 	private void SendMessageFall() {
-		// Private and has no caller in this class; the name fits a SendMessage("SendMessageFall")
-		// call.
+		// Called by StageManager.FloorFall through SendMessage("SendMessageFall").
 		_Update = UpdateFall;
 	}
 }

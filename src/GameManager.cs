@@ -141,7 +141,7 @@ public class GameManager : Singleton<GameManager> {
 		if( !FadeManager.Instance.IsTransition ) {
 			return;
 		}
-		// Changed before the fade; the next game scene is expected to read it when it loads.
+		// Changed before the fade; StageManager reads it when the next game scene loads.
 		StageManager.StageNoNext ++;
 		AdBanner.Hide();
 		AdHalfBanner.Hide();

@@ -61,7 +61,7 @@ public class Position
     }
 
     /// <summary>
-    /// Upper bounds are exclusive, so with FLOOR_X of 10, X runs 0 to 9.
+    /// Upper bounds are exclusive, so with FLOOR_X of 14, X runs 0 to 13.
     /// </summary>
     public bool IsValid()
     {

@@ -110,8 +110,8 @@ public class SelectScene : MonoBehaviour
 
 			// コンテンツサイズの設定
             var layout = Content.GetComponent<VerticalLayoutGroup>();
-            // Each group row is 482 units tall; with 10 groups and spacing 20, rows add 4820 plus
-            // 180 plus padding.
+            // Each group row is 482 units tall; with 7 groups and spacing 20, rows add 3374 plus
+            // 120 plus padding.
             int rows = (Define.MAX_STAGE / 10);
             var height =
 				layout.padding.top + layout.padding.bottom

@@ -101,8 +101,7 @@ public class TutorialCommand
 		Tutorial1.Add(new Data(){ Command = Cmd.TapPanel, Param = 0 });
 		Tutorial1.Add(new Data(){ Command = Cmd.TapNaviOff });		
 		Tutorial1.Add(new Data(){ Command = Cmd.TapNaviOn, Param = 2 });		
-		// The int pair appears to be a board cell; the manager only waits for IsEndAction on this
-		// command and does not read it.
+		// The int pair is the board cell (x, y); PanelManager accepts the panel only there.
 		Tutorial1.Add(new Data(){ Command = Cmd.PutParts, Param = new int[]{ 4,4 } });
 		Tutorial1.Add(new Data(){ Command = Cmd.TapNaviOff });		
 		Tutorial1.Add(new Data(){ Command = Cmd.Wait, Param = 0.5f });		

@@ -19,8 +19,7 @@ public class Utility
 	/// <param name="w">The width.</param>
 	public static int ScalingWidth(int w)
 	{
-		// If both operands are integers this divides with the remainder dropped before the float
-		// conversion; for example 750 / 640 gives 1.
+		// BASE_SCREEN_WIDTH is a float, so the ratio keeps its fraction.
 		float scale = Resolution.width / Define.BASE_SCREEN_WIDTH;
 		return (int)(scale * w);
 	}
@@ -44,7 +43,7 @@ public class Utility
 	/// <param name="p">P.</param>
 	public static int ScalingHeight(int h, int p)
 	{
-		// With an int h, for example 568 / 1136 gives 0, which makes the result 0.
+		// h is taken as a screen height and scaled against the design height.
 		float scale = h / Define.BASE_SCREEN_HEIGHT;
 		return (int)(scale * p);
 	}

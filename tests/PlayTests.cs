@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 6 to 12, 16 and 17: a stage from its load to its clear, and the way out.</summary>
+/// <summary>A stage from its load to its clear, and the way out.</summary>
 public class PlayTests
 {
 	static string TutorialText { get { return GameObject.Find("Canvas/TutorialText/Text").GetComponent<Text>().text; } }

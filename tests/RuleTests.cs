@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: stage release, panel counts, the tutorial's gates, fades.</summary>
+/// <summary>The rules play rests on: stage release, panel counts, the tutorial's gates, fades.</summary>
 public class RuleTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5 and 19: the stage select and the stage statistics it shows.</summary>
+/// <summary>The stage select and the stage statistics it shows.</summary>
 public class SelectTests
 {
 	const string Content = "Canvas/Scroll/Content/";

@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>Jobs 18, 20 and 21: the save file, push notifications and ads.</summary>
+/// <summary>The save file, push notifications and ads.</summary>
 public class ServiceTests
 {
 	[Fact]

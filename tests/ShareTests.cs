@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 13 to 15: shares, the hint and the screenshot.</summary>
+/// <summary>Shares, the hint and the screenshot.</summary>
 public class ShareTests
 {
 	static string Thumbnail { get { return string.Format(Define.PATH_STAGE_THUMBNAIL, 4); } }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 4: the start, the title and its buttons.</summary>
+/// <summary>The start, the title and its buttons.</summary>
 public class TitleTests
 {
 	[Fact]
