@@ -11,7 +11,6 @@ public class CameraShake : MonoBehaviour {
 	private float		_MaxRangeX;
 	private float		_LowRangeY;
 	private float		_MaxRangeY;
-	private float		_ShakeTime;
 
 	private static readonly float _Range = 0.1f;
 
@@ -21,7 +20,6 @@ public class CameraShake : MonoBehaviour {
 
 	void Start () {
 		_LifeTime		= 0.0f;
-		_ShakeTime		= 0.1f;
 		_Update			= Utility.Nothing;
 	}
 	
