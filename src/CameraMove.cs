@@ -176,19 +176,20 @@ public class CameraMove : MonoBehaviour {
 		int		max_c	= 0;
 		int		max_l	= 0;
 		Define.Gimmick[,]	stage	= StageManager.Instance.StageSource;
-		// The scan order makes the last match the cell with the smallest row and, within it, the
-		// smallest column.
+		// Screen x follows column minus row, so the stage's right end on screen is the last match
+		// here: the cell with the smallest row and, within it, the largest column.
 		for(int l = Define.FLOOR_Y - 1; l >= 0; --l) {
-			for(int c = Define.FLOOR_X - 1; c >= 0 ; --c) {
+			for(int c = 0; c < Define.FLOOR_X; ++c) {
 				if(stage[l, c] > Define.Gimmick.None) {
 					min_c	= c;
 					min_l	= l;
 				}
 			}
 		}
-		// The last match here is the cell with the largest row and, within it, the largest column.
+		// The stage's left end on screen is the last match here: the cell with the largest row and,
+		// within it, the smallest column.
 		for(int l = 0; l < Define.FLOOR_Y; ++l) {
-			for(int c = 0; c < Define.FLOOR_X; ++c) {
+			for(int c = Define.FLOOR_X - 1; c >= 0 ; --c) {
 				if(stage[l, c] > Define.Gimmick.None) {
 					max_c	= c;
 					max_l	= l;

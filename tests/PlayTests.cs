@@ -230,11 +230,11 @@ public class PlayTests
 	public void TheCameraStartsOnTheStageAndPansAndZoomsWithinItsLimits()
 	{
 		var player = Game.Start();
-		player.ToStage(4);
+		player.ToStage(41);
 		var camera = Camera.main;
-		// Framed between the stage's first cell (2, 1) and its last (5, 2).
-		Assert.Equal(1.4f, camera.transform.localPosition.x, 3);
-		Assert.Equal(5.618f, camera.orthographicSize, 3);
+		// Framed between the stage's right end on screen (1, 1) and its left end (1, 6).
+		Assert.Equal(-1.75f, camera.transform.localPosition.x, 3);
+		Assert.Equal(6.143f, camera.orthographicSize, 3);
 		Assert.Equal(CameraMove.ClampPos(camera.transform.localPosition, camera.orthographicSize).ToString(), camera.transform.localPosition.ToString());
 		var start = camera.transform.localPosition;
 
